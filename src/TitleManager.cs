@@ -85,6 +85,7 @@ public class TitleManager : MonoBehaviour
         GooglePlayConnection.Instance.Connect();
 
         GooglePlayManager.ActionLeaderboardsLoaded += OnLeaderBoardsLoaded;
+        GooglePlayManager.ActionScoreSubmited += OnScoreSubmited;
         GooglePlayManager.Instance.LoadLeaderBoards();
 
         GooglePlayManager.Instance.LoadAchievements();

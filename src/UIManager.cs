@@ -387,7 +387,7 @@ public class UIManager : MonoBehaviour
 
     public void AdsPlayRestartKeyDown()
     {
-        DataManager.getInstance.ShowRewardedAd();
+        ShowRewardedAd();
     }
 
     public void HomeKeyDown()

@@ -1,0 +1,6 @@
+public enum KEYSTATE
+{
+    LEFT,
+    MIDDLE,
+    RIGHT
+}
