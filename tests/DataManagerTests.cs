@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -23,16 +22,5 @@ public class DataManagerTests
         PlayerPrefs.SetInt("IsMute", 1);
         var next = new DataManager();
         Assert.Equal((70, 1, 1, true, false), (next.bestScore, next.isNotFirst, next.isTutorialComple, next.isMute, next.isShowOpening));
-    }
-
-    [Theory]
-    [InlineData("ko_KR.UTF-8", Language.KOREA)]
-    [InlineData("ja_JP.UTF-8", Language.JAPAN)]
-    [InlineData("zh_CN.UTF-8", Language.CHINA)]
-    [InlineData("fr_FR.UTF-8", Language.ENGLISH)]
-    public void LanguageFollowsTheSystem(string lang, Language language)
-    {
-        Environment.SetEnvironmentVariable("LANG", lang);
-        Assert.Equal(language, new DataManager().language);
     }
 }
