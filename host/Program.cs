@@ -116,6 +116,11 @@ public static class Program
 
     static string Describe(Component c)
     {
+        return State(c) + (c is Behaviour b && !b.enabled ? " disabled" : "");
+    }
+
+    static string State(Component c)
+    {
         switch (c)
         {
             case Transform t:
@@ -123,7 +128,7 @@ public static class Program
             case Text t:
                 return " Text \"" + t.text + "\" alpha " + t.color.a.ToString("0.##");
             case Image i:
-                return " Image " + (i.sprite?.name ?? "-") + " alpha " + i.color.a.ToString("0.##") + (i.enabled ? "" : " disabled");
+                return " Image " + (i.sprite?.name ?? "-") + " alpha " + i.color.a.ToString("0.##");
             case Slider s:
                 return " Slider " + s.value.ToString("0.##");
             case AudioSource a:
@@ -188,8 +193,47 @@ public static class Program
                 Add<Animator>("Crow2");
                 Add<OpeningMnager>("OpeningMnager");
                 break;
-            default:
-                Console.WriteLine("Scene " + n + " is not built yet.");
+            case 1:
+            case 2:
+                Add<Text>("StartCountText");
+                var ui = Add<UIManager>("UIManager");
+                ui.UIAnimatorTmp = ui.gameObject.AddComponent<Animator>();
+                ui.isTutorial = n == 2;
+                var gameManager = n == 2 ? Add<GameManager_tutorial>("GameManager") : Add<GameManager>("GameManager");
+                gameManager.waterCount = 1;
+                gameManager.animationSpeed = 0.5f;
+                gameManager.player = Make("Player");
+                Add<Text>("Text", Make("ExitPopUp"));
+                Add<Text>("Text", Make("AdsPopUp"));
+                var gameOver = Add<Image>("gameOverImg");
+                gameOver.color = new Color(0, 0, 0, 0);
+                Make("Restart", gameOver.gameObject);
+                Make("gameOverText");
+                var clear = Add<Text>("gameClearText", gameOver.gameObject);
+                clear.color.a = 0;
+                clear.gameObject.AddComponent<Image>();
+                Add<Text>("gameClearBest", gameOver.gameObject).color.a = 0;
+                Make("PauseMenu");
+                ui.readyUI = Make("ReadyUI");
+                ui.speedBar = Add<Slider>("SpeedBar");
+                ui.waterBar = Add<Slider>("WaterBar");
+                ui.feverText = Add<Text>("FeverText").gameObject;
+                ui.scoreText = Add<Text>("ScoreText").gameObject;
+                ui.comboText = Add<Text>("ComboText").gameObject;
+                ui.transView = Make("TransView");
+                ui.homeControl = Make("HomeControl");
+                ui.newTreeUI = Add<Image>("NewTreeUI").gameObject;
+                ui.newTreeUI.SetActive(false);
+                ui.newTreeImg = new[] { new Sprite("Tree0"), new Sprite("Tree1"), new Sprite("Tree2") };
+                if (n == 1)
+                {
+                    Add<TouchUI>("TutorialBtn", ui.readyUI).gameObject.tag = "TutorialBtn";
+                }
+                else
+                {
+                    Add<TouchUI>("NextBtn", Make("TutorialImage1")).gameObject.tag = "NextBtn";
+                    Add<TouchUI>("BeforeBtn", Make("TutorialImage2")).gameObject.tag = "BeforeBtn";
+                }
                 break;
         }
     }
