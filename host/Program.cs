@@ -41,7 +41,7 @@ public static class Program
                 case null:
                     return;
                 case "wait":
-                    for (var n = Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / FrameLength); n > 0 && !Application.isQuit; n--)
+                    for (var n = Math.Round((float)Value(words[1], typeof(float)) / FrameLength); n > 0 && !Application.isQuit; n--)
                     {
                         Engine.Frame(FrameLength);
                     }
