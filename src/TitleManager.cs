@@ -29,6 +29,7 @@ public class TitleManager : MonoBehaviour
     public GameObject restartButt;       //스타트 버튼
 
     public SoundManager soundManager;   //소리 관리자
+    public static SoundManager keptSoundManager;    //씬이 바뀌어도 유지되는 소리 관리자
 
     public Sprite muteSprite;               //음소거 시 스프라이트
     public Sprite noMuteSprite;             //음소거 아닐 시 스프라이트
@@ -102,8 +103,16 @@ public class TitleManager : MonoBehaviour
         //씬이 변경되어도 디스트로이하지 않고 유지.
         //SoundManager 오브젝트를 찾아 soundManager에 할당.
         soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
-        // The sound manager persists across scenes, so title music keeps playing when returning
-        // here.
+        // The first sound manager persists across scenes, so title music keeps playing when
+        // returning here; the one that each later visit's scene brings is destroyed.
+        if (keptSoundManager == null)
+            keptSoundManager = soundManager;
+        foreach (SoundManager sound in FindObjectsOfType<SoundManager>())
+        {
+            if (sound != keptSoundManager)
+                Destroy(sound.gameObject);
+        }
+        soundManager = keptSoundManager;
         DontDestroyOnLoad(soundManager);
     }
 

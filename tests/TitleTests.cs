@@ -33,6 +33,9 @@ public class TitleTests : HostTest
         Run("wait 2.1");
         Assert.Equal(3, Engine.scene);
         Assert.False(Find<AudioSource>("TitleBgm").isPlaying);
+        Run("wait 11.1");
+        Assert.Equal(0, Engine.scene);
+        Assert.Single(Engine.objects, g => g.name == "SoundManager");
     }
 
     [Fact]
