@@ -647,7 +647,7 @@ public class UIManager : MonoBehaviour
     //게임 종료 시 광고
     public void ShowRewardedAd()
     {
-        // When no ad is ready nothing is shown and HandleShowResult is never called.
+        // When no ad is ready nothing is shown and it is handled as a failed ad.
         if (Advertisement.IsReady("rewardedVideoZone"))
         {
             var options = new ShowOptions
@@ -655,6 +655,10 @@ public class UIManager : MonoBehaviour
                 resultCallback = HandleShowResult
             };
             Advertisement.Show("rewardedVideoZone", options);
+        }
+        else
+        {
+            HandleShowResult(ShowResult.Failed);
         }
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for Unity Ads: an ad is always ready and ends at once with the result set here.
+// Stand-in for Unity Ads: an ad is ready unless a test says not, and ends at once with the result
+// set here.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,10 +15,12 @@ namespace UnityEngine.Advertisements
     {
         /// <summary>How the next ad ends; a test may set it.</summary>
         public static ShowResult result = ShowResult.Finished;
+        /// <summary>Whether an ad is loaded; a test may clear it.</summary>
+        public static bool ready = true;
 
         public static bool IsReady(string zoneId)
         {
-            return true;
+            return ready;
         }
 
         public static void Show(string zoneId, ShowOptions options)

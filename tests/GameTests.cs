@@ -192,18 +192,19 @@ public class GameTests : HostTest
     }
 
     [Theory]
-    [InlineData(ShowResult.Finished, GAMESTATE.GOING, 1, 1)]
-    [InlineData(ShowResult.Skipped, GAMESTATE.COMING, 0.25f, 0)]
-    [InlineData(ShowResult.Failed, GAMESTATE.COMING, 0.25f, 0)]
-    public void AdContinuesTheGameOnlyWhenFinished(ShowResult result, GAMESTATE state, float water, float timeScale)
+    [InlineData(true, ShowResult.Finished, GAMESTATE.GOING, 1, 1)]
+    [InlineData(true, ShowResult.Skipped, GAMESTATE.COMING, 0.25f, 0)]
+    [InlineData(true, ShowResult.Failed, GAMESTATE.COMING, 0.25f, 0)]
+    [InlineData(false, ShowResult.Finished, GAMESTATE.COMING, 0.25f, 0)]
+    public void AdContinuesTheGameOnlyWhenFinished(bool ready, ShowResult result, GAMESTATE state, float water, float timeScale)
     {
         Launch(1);
         Run("set GameManager.waterCount 0.25", "call UIManager.AdsPopUpActive");
         Assert.True(Active("AdsPopUp"));
         Time.timeScale = 0;
-        Advertisement.result = result;
+        (Advertisement.ready, Advertisement.result) = (ready, result);
         Run("call UIManager.ADOKeyDown");
-        Advertisement.result = ShowResult.Finished;
+        (Advertisement.ready, Advertisement.result) = (true, ShowResult.Finished);
         Assert.False(Active("AdsPopUp"));
         Assert.Equal((state, water, timeScale), (GameManager.nowGameState, Manager.waterCount, Time.timeScale));
     }
