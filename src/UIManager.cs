@@ -234,14 +234,15 @@ public class UIManager : MonoBehaviour
     public void FeverShakeStart()
     {
         feverText.SetActive(true);
-        // SetLoops(-1) repeats forever. FeverShakeStop pauses the tween rather than killing it, so
-        // it never ends by itself.
+        // SetLoops(-1) repeats forever, so it never ends by itself; FeverShakeStop rewinds it to the
+        // starting scale and kills it.
         feverText.transform.DOShakeScale(0.5f, 0.5f, 20, 1).SetLoops(-1);
     }
 
     public void FeverShakeStop()
     {
-        feverText.transform.DOPause();
+        feverText.transform.DORewind();
+        feverText.transform.DOKill();
         feverText.SetActive(false);
     }
 

@@ -127,6 +127,19 @@ namespace DG.Tweening
             own.ForEach(t => t.paused = true);
             return own.Count;
         }
+
+        /// <summary>Back to the start and paused.</summary>
+        public static int DORewind(this Transform transform)
+        {
+            var own = DOTween.tweens.Where(t => t.target == transform).ToList();
+            own.ForEach(t => t.apply(0));
+            return transform.DOPause();
+        }
+
+        public static int DOKill(this Transform transform)
+        {
+            return DOTween.tweens.RemoveAll(t => t.target == transform);
+        }
     }
 }
 
