@@ -635,6 +635,7 @@ public class UIManager : MonoBehaviour
 
         // The shared message reuses the score that GameClear wrote into gameClearText.
         AndroidSocialGate.StartShareIntent("멋진 소식!", gameClearText.GetComponent<Text>().text + "점을 달성!", capture, string.Empty);
+        Destroy(capture);
 
     }
 
