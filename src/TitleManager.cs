@@ -221,8 +221,6 @@ public class TitleManager : MonoBehaviour
             if (GooglePlayManager.Instance.GetLeaderBoard("LEADERBOARD_ID_PLACEHOLDER") == null)
                 return;
 
-            GPLeaderBoard leaderboard = GooglePlayManager.Instance.GetLeaderBoard("LEADERBOARD_ID_PLACEHOLDER");
-            
             // A best score of 0 is never submitted on load.
             if (DataManager.getInstance.bestScore > 0)
             {
@@ -238,11 +236,7 @@ public class TitleManager : MonoBehaviour
 
     void OnScoreSubmited(GP_LeaderboardResult result)
     {
-        string id = result.ToString();
-        string msg = result.Message;
-
-
-        Debug.Log("Score Submit Result for leaderboard " + id + " :" + msg);
+        Debug.Log("Score Submit Result for leaderboard " + result.ToString() + " :" + result.Message);
     }
 
     /// <summary>
